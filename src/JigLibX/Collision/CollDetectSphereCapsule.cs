@@ -83,7 +83,7 @@ namespace JigLibX.Collision
                 Vector3 pointOnCapsuleOld = capsuleSegmentOld.GetPoint(pointOnCapsuleFractionOld);
                 Vector3 posDiff = sphere0Old.Position - pointOnCapsuleOld;
 
-                float dist = (float)Math.Sqrt(distSqOld);
+                float dist = (float)System.Math.Sqrt(distSqOld);
                 // From the old pose, depth is positive when the shapes overlap and negative when
                 // the gap lies inside the tolerance envelope.
                 float depth = radiusSum - dist;

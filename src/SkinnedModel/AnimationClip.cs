@@ -1,0 +1,9 @@
+namespace SkinnedModel
+{
+	/// <summary>
+	/// One animation of a skinned model.
+	/// </summary>
+	public class AnimationClip
+	{
+	}
+}
