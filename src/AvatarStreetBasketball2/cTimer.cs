@@ -4,24 +4,24 @@ using Microsoft.Xna.Framework;
 namespace AvatarStreetBasketball2
 {
 	/// <summary>
-	/// Countdown in seconds.
+	/// Countdown in seconds: Update takes each frame's seconds off ActualTime, down to 0 and not below.
+	/// A new timer is at 0.
 	/// </summary>
 	public class cTimer
 	{
-		public float ActualTime
-		{
-			get { throw new NotImplementedException(); }
-			set { throw new NotImplementedException(); }
-		}
+		/// <summary>
+		/// Seconds left.
+		/// </summary>
+		public float ActualTime { get; set; }
 
 		public bool GetZero()
 		{
-			throw new NotImplementedException();
+			return ActualTime <= 0;
 		}
 
 		public void Update(GameTime gameTime)
 		{
-			throw new NotImplementedException();
+			ActualTime = Math.Max(0, ActualTime - (float)gameTime.ElapsedGameTime.TotalSeconds);
 		}
 	}
 }
