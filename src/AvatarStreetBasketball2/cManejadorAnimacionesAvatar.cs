@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using SkinnedModel;
 
 namespace AvatarStreetBasketball2
 {
 	/// <summary>
-	/// Plays the avatar's own animation clips, one per action.
+	/// Plays the avatar's own animation clips, one per action, out of the SkinningData asset
+	/// "Animaciones/avatar" (a clip named after each cAnimationAction, over the renderer's bones).
+	/// A blocking clip plays once; the others loop.
 	/// </summary>
 	public class cManejadorAnimacionesAvatar
 	{
@@ -31,39 +34,66 @@ namespace AvatarStreetBasketball2
 			bola
 		}
 
+		private SkinningData animaciones;
+		private AnimationPlayer animationPlayer;
+		private cAnimationAction accionActual;
+		private bool bloqueante;
+		private float velocidad = 1;
+		private AvatarExpression expresion = new AvatarExpression();
+
 		public cManejadorAnimacionesAvatar(Game game, Random random)
 		{
-			throw new NotImplementedException();
+			animaciones = game.Content.Load<SkinningData>("Animaciones/avatar");
+			animationPlayer = new AnimationPlayer(animaciones);
 		}
 
+		/// <summary>
+		/// True while a blocking clip has not reached its end.
+		/// </summary>
 		public bool AnimacionBloqueanteActivada
 		{
-			get { throw new NotImplementedException(); }
+			get { return bloqueante && !animationPlayer.EndState; }
 		}
 
 		public IList<Matrix> CurrentBoneTransforms
 		{
-			get { throw new NotImplementedException(); }
+			get { return animationPlayer.BoneTransforms; }
 		}
 
 		public AvatarExpression CustomExpression
 		{
-			get { throw new NotImplementedException(); }
+			get { return expresion; }
 		}
 
-		public void Activate(cAnimationAction action, bool bloqueante, float parametro)
+		/// <summary>
+		/// Starts the clip of the action; the action already playing keeps running. velocidad is the
+		/// playback speed of the clip: walking and running play at their own pace (1), the poses and
+		/// throws twice as fast (2).
+		/// </summary>
+		public void Activate(cAnimationAction action, bool bloqueante, float velocidad)
 		{
-			throw new NotImplementedException();
+			if (animationPlayer.CurrentClip != null && action == accionActual)
+				return;
+			accionActual = action;
+			this.bloqueante = bloqueante;
+			this.velocidad = velocidad;
+			animationPlayer.StartClip(animaciones.AnimationClips[action.ToString()]);
 		}
 
 		public void Update(GameTime gameTime)
 		{
-			throw new NotImplementedException();
+			if (animationPlayer.CurrentClip == null)
+				return;
+			TimeSpan paso = TimeSpan.FromTicks((long)(gameTime.ElapsedGameTime.Ticks * velocidad));
+			if (bloqueante)
+				animationPlayer.UpdateUntilEnd(paso, true, Matrix.Identity);
+			else
+				animationPlayer.Update(paso, true, Matrix.Identity);
 		}
 
 		public IList<Matrix> GetActualAnimationBoneTransforms()
 		{
-			throw new NotImplementedException();
+			return animationPlayer.BoneTransforms;
 		}
 	}
 }

@@ -60,7 +60,7 @@ namespace AvatarStreetBasketball2.Tests
 		[Fact]
 		public void Object2DFadingStaysWithinZeroAndMaxFadingInMillisecondSteps()
 		{
-			using (Juego juego = new Juego())
+			using (JuegoDePrueba juego = new JuegoDePrueba())
 			{
 				juego.RunOneFrame();
 				cObject2D fondo = new cObject2D(new cBase(juego), "numero_0", new Vector2(512, -384), new Vector2(100, 100));
@@ -86,18 +86,6 @@ namespace AvatarStreetBasketball2.Tests
 		private static void AssertNear(Vector3 expected, Vector3 actual)
 		{
 			Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
-		}
-
-		/// <summary>
-		/// The least game that gives cBase its graphics device and content.
-		/// </summary>
-		private class Juego : Game
-		{
-			public Juego()
-			{
-				new GraphicsDeviceManager(this);
-				Content.RootDirectory = "Content";
-			}
 		}
 	}
 }

@@ -55,19 +55,10 @@ namespace AvatarStreetBasketball2.Tests
 			Assert.Same(clip, player.CurrentClip);
 		}
 
-		private class ContentGame : Microsoft.Xna.Framework.Game
-		{
-			public ContentGame()
-			{
-				new GraphicsDeviceManager(this);
-				Content.RootDirectory = "Content";
-			}
-		}
-
 		[Fact]
 		public void GeneratedSkinnedModelAndAvatarClipsLoadThroughTheContentManager()
 		{
-			using (ContentGame game = new ContentGame())
+			using (JuegoDePrueba game = new JuegoDePrueba())
 			{
 				game.RunOneFrame();
 
