@@ -1,4 +1,3 @@
-using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using JigLibX.Physics;
@@ -16,24 +15,31 @@ namespace JigLibX
 		protected Vector3 scale = Vector3.One;
 		protected Vector3 color;
 
+		/// <summary>
+		/// The model is the one a subclass reads its shape from; nothing draws it.
+		/// </summary>
 		public PhysicObject(Game game, Model model) : base(game)
 		{
-			throw new NotImplementedException();
 		}
 
 		public Body PhysicsBody
 		{
-			get { throw new NotImplementedException(); }
+			get { return body; }
 		}
 
 		public CollisionSkin PhysicsSkin
 		{
-			get { throw new NotImplementedException(); }
+			get { return collision; }
 		}
 
+		/// <summary>
+		/// Gives the body the mass and puts its origin at the skin's centre of mass, which it
+		/// returns (in the skin's frame before the move).
+		/// </summary>
 		protected Vector3 SetMass(float mass)
 		{
-			throw new NotImplementedException();
+			body.Mass = mass;
+			return collision.MoveOriginToCentreOfMass();
 		}
 
 		public abstract void ApplyEffects(BasicEffect effect);
