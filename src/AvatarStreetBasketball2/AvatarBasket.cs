@@ -251,10 +251,10 @@ namespace AvatarStreetBasketball2
 
 		private GamePadState gamepadState;
 		/// <summary>
-		/// A default GamePadState has nothing pressed, so assigning it to gamepadState swallows
-		/// this frame's input.
+		/// A connected GamePadState with nothing pressed, so assigning it to gamepadState swallows
+		/// this frame's input while GamepadConnected still tells it from an unplugged pad.
 		/// </summary>
-		private GamePadState gamepadNeutralState = new GamePadState();
+		private GamePadState gamepadNeutralState = new GamePadState(new GamePadThumbSticks(), new GamePadTriggers(), new GamePadButtons(), new GamePadDPad());
 		private GamePadState gamepadLastState;
 		private SoundManager soundManager;
 
@@ -2947,6 +2947,8 @@ namespace AvatarStreetBasketball2
 		/// </summary>
 		protected override void Draw(GameTime gameTime)
 		{
+			// The back buffer keeps the last frame here, so each frame starts from a clear one.
+			GraphicsDevice.Clear(Color.Black);
 			switch (estadosGlobales)
 			{
 				case cEstadosGlobales.logoGarvovik:
@@ -3068,8 +3070,8 @@ namespace AvatarStreetBasketball2
 		{
 			// The white clear and the shadow geometry are drawn into a render target, which
 			// DrawShadows then blends over the scenery at 40% opacity.
-			graphics.GraphicsDevice.Clear(Color.White);
 			base.GraphicsDevice.SetRenderTarget(shadowRenderTarget);
+			graphics.GraphicsDevice.Clear(Color.White);
 
 			// The light's x and z are negated to project shadows onto the floor plane just below y
 			// = 0.
