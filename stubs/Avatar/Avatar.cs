@@ -94,7 +94,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 			// Bone 0 is the root at the feet; every other bone hangs from it, at the root but for the hand.
 			for (int i = 0; i < BoneCount; i++)
 				bindPose[i] = Matrix.Identity;
-			bindPose[HandBone] = Matrix.CreateTranslation(0.3f, 1.2f, 0.2f);
+			bindPose[HandBone] = Matrix.CreateTranslation(0, 1.2f, -0.3f);
 			parentBones[0] = -1;
 		}
 
