@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
 namespace AvatarStreetBasketball2.Tests
@@ -9,7 +13,8 @@ namespace AvatarStreetBasketball2.Tests
 	/// <summary>
 	/// The game as Program.Main starts it, with the virtual pad plugged in, stepped frame by frame: each
 	/// frame pumps SDL's events (as Game.Run does) and runs the game's Update with 1/60 s of game time.
-	/// Saves go to a folder of the test's own (XDG_DATA_HOME).
+	/// Saves go to a folder of the test's own (XDG_DATA_HOME). Each game starts as a trial copy with the
+	/// local profile signed in; a test turns either off itself.
 	/// </summary>
 	internal sealed class Partida : IDisposable
 	{
@@ -25,6 +30,8 @@ namespace AvatarStreetBasketball2.Tests
 		{
 			this.carpetaDatos = carpetaDatos ?? Directory.CreateTempSubdirectory("asb2").FullName;
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", this.carpetaDatos);
+			Guide.IsTrialMode = true;
+			Gamer.LocalProfileSignedIn = true;
 			juego = new AvatarBasket();
 			VirtualGamePad.Attach();
 			platform = typeof(Game).GetField("Platform", Campos).GetValue(juego);
@@ -139,10 +146,59 @@ namespace AvatarStreetBasketball2.Tests
 			Menu(Buttons.Start);
 		}
 
+		public cAvatar Avatar
+		{
+			get { return Get<cAvatar>("avatarJuego"); }
+		}
+
+		public cBalon BalonActual
+		{
+			get { return Get<List<cBalon>>("listaBalones")[Get<int>("indiceBalonActual")]; }
+		}
+
+		public int Canastas
+		{
+			get { return Get<int>("numCanastas"); }
+		}
+
+		/// <summary>
+		/// Holds A for the frames given (the power rises 0.4 a frame), releases it and waits until the
+		/// throw has ended and the ball has had time to land.
+		/// </summary>
+		public void Lanzar(int frames, Buttons boton = Buttons.A)
+		{
+			VirtualGamePad.SetButton(boton, true);
+			Frames(frames);
+			VirtualGamePad.SetButton(boton, false);
+			Frames(150);
+		}
+
+		/// <summary>
+		/// Outside free play the throwing spot is drawn at random: the test puts it under the avatar, then
+		/// throws from there (from the centre of the court, 40 frames of charge drop the ball through the hoop)
+		/// until a basket, at most the tries given.
+		/// </summary>
+		public bool Encestar(int intentos = 1)
+		{
+			int canastas = Canastas;
+			for (int ii = 0; ii < intentos && Canastas == canastas; ii++)
+			{
+				Get<Entity>("lugarParaTirar").Position = Avatar.AvatarPosition;
+				Lanzar(40);
+			}
+			return Canastas > canastas;
+		}
+
 		public void Dispose()
 		{
 			VirtualGamePad.Detach();
 			juego.Dispose();
+			// MonoGame keeps one game a process: it shuts OpenAL down with its game and starts it again only if
+			// told it is not started, and it leaves the game's GL context queued for deletion by the next
+			// game's Run, after SDL has already freed it.
+			FieldInfo sonido = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
+			sonido.SetValue(null, Enum.Parse(sonido.FieldType, "NotInitialized"));
+			((List<IntPtr>)typeof(GraphicsDevice).GetField("_disposeContexts", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		}
 	}
 }
