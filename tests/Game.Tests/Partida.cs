@@ -39,6 +39,8 @@ namespace AvatarStreetBasketball2.Tests
 			update = typeof(AvatarBasket).GetMethod("Update", Campos);
 			sdlRunLoop.Invoke(platform, null);
 			juego.RunOneFrame();
+			// The game's one source of chance, seeded so that each run draws the same spots and targets.
+			Base.random = new Random(7);
 		}
 
 		public string FicheroDePuntuaciones
