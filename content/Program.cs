@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Numerics;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -13,7 +14,7 @@ namespace ContentGenerator
 	/// Writes blank placeholder assets as XNB files (MonoGame 3.8.1 DesktopGL, version 5, uncompressed)
 	/// for every line of the list files: `dotnet ContentGenerator.dll OUTPUT_FOLDER LISTS_FOLDER`.
 	/// A line is `kind name [arguments]`; a name may hold one range {a..b}; # starts a comment. Kinds:
-	/// texture NAME; sound NAME; font NAME; model NAME basic|alphatest|skinned SHAPE[:SIZE] [CLIP[:SECONDS] ...]
+	/// texture NAME [R G B A]; sound NAME; font NAME; model NAME basic|alphatest|skinned SHAPE[:SIZE] [CLIP[:SECONDS] ...]
 	/// (its texture is written as NAME_textura); animations NAME BONES CLIP[:SECONDS] ...
 	/// </summary>
 	public static class Program
@@ -41,7 +42,7 @@ namespace ContentGenerator
 						string name = range.Success ? words[1].Replace(range.Value, i.ToString()) : words[1];
 						switch (words[0])
 						{
-							case "texture": WriteTexture(name, 128); break;
+							case "texture": WriteTexture(name, 128, words.Skip(2).Select(byte.Parse).ToArray()); break;
 							case "sound": WriteSound(name); break;
 							case "font": WriteFont(name); break;
 							case "model": WriteModel(name, words); break;
@@ -86,9 +87,10 @@ namespace ContentGenerator
 		}
 
 		/// <summary>
-		/// A 4x4 Texture2D of one colour picked from the name, alpha premultiplied.
+		/// A 4x4 Texture2D of one colour, the one given or one picked from the name, alpha not premultiplied
+		/// (the game draws its 2D layers and particles with BlendState.NonPremultiplied).
 		/// </summary>
-		private static void WriteTexture(string name, byte alpha)
+		private static void WriteTexture(string name, byte alpha, params byte[] colour)
 		{
 			uint hash = 2166136261;
 			foreach (byte b in Encoding.UTF8.GetBytes(name))
@@ -97,8 +99,8 @@ namespace ContentGenerator
 			for (int i = 0; i < pixels.Length; i += 4)
 			{
 				for (int c = 0; c < 3; c++)
-					pixels[i + c] = (byte)((64 + (hash >> (8 * c)) % 192) * alpha / 255);
-				pixels[i + 3] = alpha;
+					pixels[i + c] = colour.Length == 4 ? colour[c] : (byte)(64 + (hash >> (8 * c)) % 192);
+				pixels[i + 3] = colour.Length == 4 ? colour[3] : alpha;
 			}
 			WriteXnb(name, new[] { Readers + "Texture2DReader" }, 0, w => WriteTextureData(w, 4, 4, pixels));
 		}
