@@ -129,10 +129,7 @@ namespace AvatarStreetBasketball2.Tests
 				List<string> escenas = new List<string>();
 				for (int ii = 0; ii < 3; ii++)
 				{
-					VirtualGamePad.SetAxis(VirtualGamePad.Axis.RightTrigger, 1);
-					p.Frames(2);
-					VirtualGamePad.SetAxis(VirtualGamePad.Axis.RightTrigger, 0);
-					p.Frames(16);
+					p.Menu(VirtualGamePad.Axis.RightTrigger);
 					escenas.Add(p.Estado("escenarioActualActivado"));
 				}
 				Assert.Equal(new[] { "nieve", "ciudad", "playa" }, escenas);
@@ -147,10 +144,7 @@ namespace AvatarStreetBasketball2.Tests
 				escenas.Clear();
 				for (int ii = 0; ii < 6; ii++)
 				{
-					VirtualGamePad.SetAxis(VirtualGamePad.Axis.LeftTrigger, 1);
-					p.Frames(2);
-					VirtualGamePad.SetAxis(VirtualGamePad.Axis.LeftTrigger, 0);
-					p.Frames(16);
+					p.Menu(VirtualGamePad.Axis.LeftTrigger);
 					escenas.Add(p.Estado("escenarioActualActivado"));
 				}
 				Assert.Equal(new[] { "japon", "hospital", "ciudad", "cementerio", "nieve", "playa" }, escenas);
@@ -228,10 +222,7 @@ namespace AvatarStreetBasketball2.Tests
 				List<string> paginas = new List<string>();
 				foreach (float x in new[] { 1f, 1f, 1f, 1f, -1f })
 				{
-					VirtualGamePad.SetAxis(VirtualGamePad.Axis.LeftThumbX, x);
-					p.Frames(2);
-					VirtualGamePad.SetAxis(VirtualGamePad.Axis.LeftThumbX, 0);
-					p.Frames(16);
+					p.Menu(VirtualGamePad.Axis.LeftThumbX, x);
 					paginas.Add(texto.Texto.Substring(0, texto.Texto.IndexOf('\n')));
 				}
 				Assert.Equal(new[] { "TIME ATACK", "SURVIVOR", "MASTER", "FREESTYLE", "MASTER" }, paginas);

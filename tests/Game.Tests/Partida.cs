@@ -85,6 +85,17 @@ namespace AvatarStreetBasketball2.Tests
 			Frames(16);
 		}
 
+		/// <summary>
+		/// Moves the stick or trigger for two frames, then waits out the menus' quarter second.
+		/// </summary>
+		public void Menu(VirtualGamePad.Axis eje, float valor = 1)
+		{
+			VirtualGamePad.SetAxis(eje, valor);
+			Frames(2);
+			VirtualGamePad.SetAxis(eje, 0);
+			Frames(16);
+		}
+
 		public object this[string campo]
 		{
 			get { return Leer(juego, campo); }
@@ -169,9 +180,7 @@ namespace AvatarStreetBasketball2.Tests
 		/// </summary>
 		public void Lanzar(int frames, Buttons boton = Buttons.A)
 		{
-			VirtualGamePad.SetButton(boton, true);
-			Frames(frames);
-			VirtualGamePad.SetButton(boton, false);
+			Pulsar(boton, frames);
 			Frames(150);
 		}
 

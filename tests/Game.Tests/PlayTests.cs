@@ -93,9 +93,7 @@ namespace AvatarStreetBasketball2.Tests
 				Assert.True(rebotes >= 1);
 
 				// X throws a hook: with the same charge, half as much again upwards.
-				VirtualGamePad.SetButton(Buttons.X, true);
-				p.Frames(120);
-				VirtualGamePad.SetButton(Buttons.X, false);
+				p.Pulsar(Buttons.X, 120);
 				while (p.Get<int>("numeroVecesLanzadaLaPelotaEnPartidaActual") == 1)
 					p.Frames(1);
 				Assert.True(avatar.UltimoTiroGancho);
@@ -129,9 +127,7 @@ namespace AvatarStreetBasketball2.Tests
 				Assert.Equal(1, Fading(p, "fondoFuego"));
 
 				// After five in a row the ball flies on fire, trailing flames.
-				VirtualGamePad.SetButton(Buttons.A, true);
-				p.Frames(40);
-				VirtualGamePad.SetButton(Buttons.A, false);
+				p.Pulsar(Buttons.A, 40);
 				while (p.Get<int>("numeroVecesLanzadaLaPelotaEnPartidaActual") == 5)
 					p.Frames(1);
 				p.Frames(10);
@@ -264,9 +260,7 @@ namespace AvatarStreetBasketball2.Tests
 				int frames = 0;
 				int canastas = p.Canastas;
 				p.Get<Entity>("lugarParaTirar").Position = p.Avatar.AvatarPosition;
-				VirtualGamePad.SetButton(Buttons.A, true);
-				p.Frames(40);
-				VirtualGamePad.SetButton(Buttons.A, false);
+				p.Pulsar(Buttons.A, 40);
 				while (p.Canastas == canastas && frames < 300)
 				{
 					p.Frames(1);
@@ -274,7 +268,7 @@ namespace AvatarStreetBasketball2.Tests
 				}
 				Assert.Equal(canastas + 1, p.Canastas);
 				// Very easy adds 25 s; the game clock went on meanwhile.
-				Assert.Equal(antes - (40 + frames) / 60f + 25, tiempo.ActualTime, 1);
+				Assert.Equal(antes - (41 + frames) / 60f + 25, tiempo.ActualTime, 1);
 			}
 		}
 
@@ -353,9 +347,7 @@ namespace AvatarStreetBasketball2.Tests
 				{
 					tiempo.ActualTime = 30;
 					p.Get<Entity>("lugarParaTirar").Position = p.Avatar.AvatarPosition;
-					VirtualGamePad.SetButton(Buttons.A, true);
-					p.Frames(k);
-					VirtualGamePad.SetButton(Buttons.A, false);
+					p.Pulsar(Buttons.A, k);
 					for (int ii = 0; ii < 150 && p.Canastas == canastas; ii++)
 						p.Frames(1);
 				}
@@ -425,20 +417,13 @@ namespace AvatarStreetBasketball2.Tests
 						Assert.NotEmpty((System.Collections.IList)Partida.Leer(((List<ParticleSystem3D>)p[listas[escena]])[0], "particulas"));
 					Assert.True(p.Get<List<PhyEntity>>("listaEscenarios")[escena].Fading == 1);
 					if (escena < 5)
-					{
-						VirtualGamePad.SetAxis(Eje.RightTrigger, 1);
-						p.Frames(2);
-						VirtualGamePad.SetAxis(Eje.RightTrigger, 0);
-					}
+						p.Menu(Eje.RightTrigger);
 				}
 
 				// The graveyard: zombie heads for balls, zombies for companions.
 				for (int ii = 0; ii < 3; ii++)
 				{
-					VirtualGamePad.SetAxis(Eje.LeftTrigger, 1);
-					p.Frames(2);
-					VirtualGamePad.SetAxis(Eje.LeftTrigger, 0);
-					p.Frames(16);
+					p.Menu(Eje.LeftTrigger);
 				}
 				Assert.Equal("cementerio", p.Estado("escenarioActualActivado"));
 				p.Jugar(0);
@@ -456,10 +441,7 @@ namespace AvatarStreetBasketball2.Tests
 				p.Segundos(0.6f);
 				for (int ii = 0; ii < 2; ii++)
 				{
-					VirtualGamePad.SetAxis(Eje.RightTrigger, 1);
-					p.Frames(2);
-					VirtualGamePad.SetAxis(Eje.RightTrigger, 0);
-					p.Frames(16);
+					p.Menu(Eje.RightTrigger);
 				}
 				Assert.Equal("hospital", p.Estado("escenarioActualActivado"));
 				p.Jugar(0);
