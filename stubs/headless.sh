@@ -13,6 +13,7 @@ rm -f "$fifo"
 [ -n "$display" ] || { echo "headless: Xvfb did not start" >&2; kill $xvfb; exit 1; }
 DISPLAY=":$display" matchbox-window-manager -use_titlebar no >/dev/null 2>&1 &
 wm=$!
-trap 'kill $wm $xvfb 2>/dev/null; wait $xvfb 2>/dev/null' EXIT
+# Xvfb has been seen to outlive its TERM: a second later it gets a KILL.
+trap 'kill $wm $xvfb 2>/dev/null; for i in 1 2 3 4 5; do kill -0 $xvfb 2>/dev/null && sleep 0.2; done; kill -9 $xvfb 2>/dev/null; wait $xvfb 2>/dev/null' EXIT
 echo "headless: DISPLAY=:$display" >&2
 DISPLAY=":$display" ALSA_CONFIG_PATH="$here/asound.conf" "$@"
