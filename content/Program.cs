@@ -14,7 +14,7 @@ namespace ContentGenerator
 	/// Writes blank placeholder assets as XNB files (MonoGame 3.8.1 DesktopGL, version 5, uncompressed)
 	/// for every line of the list files: `dotnet ContentGenerator.dll OUTPUT_FOLDER LISTS_FOLDER`.
 	/// A line is `kind name [arguments]`; a name may hold one range {a..b}; # starts a comment. Kinds:
-	/// texture NAME [R G B A]; sound NAME; font NAME; model NAME basic|alphatest|skinned SHAPE[:SIZE] [CLIP[:SECONDS] ...]
+	/// texture NAME [[R G B] A]; sound NAME; font NAME; model NAME basic|alphatest|skinned SHAPE[:SIZE] [CLIP[:SECONDS] ...]
 	/// (its texture is written as NAME_textura); animations NAME BONES CLIP[:SECONDS] ...
 	/// </summary>
 	public static class Program
@@ -87,8 +87,9 @@ namespace ContentGenerator
 		}
 
 		/// <summary>
-		/// A 4x4 Texture2D of one colour, the one given or one picked from the name, alpha not premultiplied
-		/// (the game draws its 2D layers and particles with BlendState.NonPremultiplied).
+		/// A 4x4 Texture2D of one colour, the one given or one picked from the name, with the alpha given or
+		/// the default one, not premultiplied (the game draws its 2D layers and particles with
+		/// BlendState.NonPremultiplied).
 		/// </summary>
 		private static void WriteTexture(string name, byte alpha, params byte[] colour)
 		{
@@ -100,7 +101,7 @@ namespace ContentGenerator
 			{
 				for (int c = 0; c < 3; c++)
 					pixels[i + c] = colour.Length == 4 ? colour[c] : (byte)(64 + (hash >> (8 * c)) % 192);
-				pixels[i + 3] = colour.Length == 4 ? colour[3] : alpha;
+				pixels[i + 3] = colour.Length > 0 ? colour[colour.Length - 1] : alpha;
 			}
 			WriteXnb(name, new[] { Readers + "Texture2DReader" }, 0, w => WriteTextureData(w, 4, 4, pixels));
 		}
