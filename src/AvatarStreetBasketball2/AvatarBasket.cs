@@ -1824,15 +1824,14 @@ namespace AvatarStreetBasketball2
 						temporizadorEntreAccionesDeMenus.ActualTime = tiempoEntreAccionesDeMenus;
 						indicePaginaEstadisticasEnBaseAModoDeJuego--;
 					}
-					// The ranking pages wrap over 0..3 only, so the obstacle and bull's-eye pages
-					// cannot be shown here.
-					if (indicePaginaEstadisticasEnBaseAModoDeJuego > 3)
+					// The ranking pages wrap over all the game modes.
+					if (indicePaginaEstadisticasEnBaseAModoDeJuego > NUM_MODOSDEJUEGO - 1)
 					{
 						indicePaginaEstadisticasEnBaseAModoDeJuego = 0;
 					}
 					if (indicePaginaEstadisticasEnBaseAModoDeJuego < 0)
 					{
-						indicePaginaEstadisticasEnBaseAModoDeJuego = 3;
+						indicePaginaEstadisticasEnBaseAModoDeJuego = NUM_MODOSDEJUEGO - 1;
 					}
 				}
 				gamepadState = gamepadNeutralState;

@@ -158,7 +158,7 @@ namespace AvatarStreetBasketball2
 
                     // World must be set before BonesToWorldSpace, because root bones (parent -1)
                     // take renderer.World as their parent.
-                    dBase.avatarRenderer.World = Matrix.CreateRotationY(MathHelper.ToDegrees(180)) * Matrix.CreateTranslation(posicionAvatar);
+                    dBase.avatarRenderer.World = Matrix.CreateRotationY(MathHelper.ToRadians(180)) * Matrix.CreateTranslation(posicionAvatar);
 
                     BonesToWorldSpace(dBase.avatarRenderer, manejadorAnimaciones.GetActualAnimationBoneTransforms(), bonesWorldSpace);
 

@@ -169,8 +169,7 @@ using EasyStorage;
                 IndiceTexturaBalon = 0;
             if (zombie == true)
             {
-                // Zombie mode picks one of two zombie textures with equal odds; both branches use
-                // modeloCabezaZombie1.
+                // Zombie mode picks one of two zombie heads, texture and model, with equal odds.
                 if (random.Next(0, 100) < 50)
                 {
                     TexturaBalonActual = texturaZombie1;
@@ -179,7 +178,7 @@ using EasyStorage;
                 else
                 {
                     TexturaBalonActual = texturaZombie2;
-                    ModeloBalonActual = modeloCabezaZombie1;
+                    ModeloBalonActual = modeloCabezaZombie2;
                 }
             }
             else

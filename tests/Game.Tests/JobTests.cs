@@ -207,7 +207,7 @@ namespace AvatarStreetBasketball2.Tests
 		}
 
 		[Fact]
-		public void RankingPagesThroughFourModesWithLocalAndGlobalScoresPerDifficulty()
+		public void RankingPagesThroughSixModesWithLocalAndGlobalScoresPerDifficulty()
 		{
 			using (Partida p = new Partida())
 			{
@@ -220,12 +220,12 @@ namespace AvatarStreetBasketball2.Tests
 				Assert.Contains("Impossible", texto.Texto);
 
 				List<string> paginas = new List<string>();
-				foreach (float x in new[] { 1f, 1f, 1f, 1f, -1f })
+				foreach (float x in new[] { 1f, 1f, 1f, 1f, 1f, 1f, -1f })
 				{
 					p.Menu(VirtualGamePad.Axis.LeftThumbX, x);
 					paginas.Add(texto.Texto.Substring(0, texto.Texto.IndexOf('\n')));
 				}
-				Assert.Equal(new[] { "TIME ATACK", "SURVIVOR", "MASTER", "FREESTYLE", "MASTER" }, paginas);
+				Assert.Equal(new[] { "TIME ATACK", "SURVIVOR", "MASTER", "OBSTACLES", "BULL'S EYE", "FREESTYLE", "BULL'S EYE" }, paginas);
 				Assert.Equal("freeStyle", p.Estado("tipoPartida"));
 				VirtualGamePad.SetButton(Buttons.B, false);
 			}

@@ -428,7 +428,16 @@ namespace AvatarStreetBasketball2.Tests
 				Assert.Equal("cementerio", p.Estado("escenarioActualActivado"));
 				p.Jugar(0);
 				p.Pulsar(Buttons.A);
-				Assert.Same(Partida.Leer(dBase, "modeloCabezaZombie1"), dBase.ModeloBalonActual);
+				// Each zombie head is drawn with its own texture, and both come up.
+				HashSet<Model> cabezas = new HashSet<Model>();
+				for (int ii = 0; ii < 20; ii++)
+				{
+					string cabeza = dBase.TexturaBalonActual == Partida.Leer(dBase, "texturaZombie1") ? "modeloCabezaZombie1" : "modeloCabezaZombie2";
+					Assert.Same(Partida.Leer(dBase, cabeza), dBase.ModeloBalonActual);
+					cabezas.Add(dBase.ModeloBalonActual);
+					dBase.RecalcularIndiceTexturaBalon(true);
+				}
+				Assert.Equal(2, cabezas.Count);
 				foreach (cAmigoAvatar amigo in p.Get<List<cAmigoAvatar>>("listaAmigosAvatar"))
 					Assert.Equal(1, amigo.zombie.Fading);
 
