@@ -146,7 +146,7 @@ public class cBalon
         {
             temporizadorEntreRebotes.ActualTime = 1;
             // JIGLIBX
-            this.modeloFisico.PhysicsBody.Velocity = this.modeloFisico.PhysicsBody.Velocity * -Vector3.UnitX;
+            this.modeloFisico.PhysicsBody.Velocity = this.modeloFisico.PhysicsBody.Velocity * new Vector3(-1, 1, 1);
         }
     }
 
@@ -169,7 +169,7 @@ public class cBalon
 
                 float an = 90;
                 Vector3 oldAmbientLightColor = avatarRenderer.AmbientLightColor;
-                Vector3 oldLightColor = avatarRenderer.LightColor;
+                Vector3 oldLightDirection = avatarRenderer.LightDirection;
                 // Negative ambient light darkens the avatar so it draws as a shadow when flattened
                 // by the shadow matrix.
                 avatarRenderer.AmbientLightColor = -10 * Vector3.One;
@@ -181,7 +181,7 @@ public class cBalon
                 avatarRenderer.Draw(manejadorAnimaciones.CurrentBoneTransforms, manejadorAnimaciones.CustomExpression);
 
                 avatarRenderer.AmbientLightColor = oldAmbientLightColor;
-                avatarRenderer.LightColor = oldLightColor;
+                avatarRenderer.LightDirection = oldLightDirection;
             }
         }
 

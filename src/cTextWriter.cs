@@ -36,7 +36,7 @@ public class cTextWriter
     {
         this.dBase = dBase;
         texto = "";
-        contenedorTexto = dBase.game.Content.Load<SpriteFont>("Fuentes/Fuente1");
+        contenedorTexto = dBase.game.Content.Load<SpriteFont>(fuente);
         position2D = new Vector2(0, 0);
     }
     public Vector3 DiffuseColor

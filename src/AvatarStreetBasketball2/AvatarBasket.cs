@@ -2595,10 +2595,10 @@ namespace AvatarStreetBasketball2
 				listaCanastas[ii].UpdateAnimationUntilEnd(gameTime);
 			}
 
-			// D-pad left or right toggles inverted axes every frame it is held, at most once per
-			// 0.25 s. The setting is saved with the scores.
+			// On the help screen (Y held), D-pad left or right toggles inverted axes every frame it
+			// is held, at most once per 0.25 s. The setting is saved with the scores.
 			textoEjesInvertidos.Texto = "" + dBase.EjesInvertidos;
-			if (temporizadorAntesDeCambiarEjesInvertido.GetZero())
+			if (temporizadorAntesDeCambiarEjesInvertido.GetZero() && gamepadState.Buttons.Y == ButtonState.Pressed)
 			{
 				if (gamepadState.DPad.Left == ButtonState.Pressed)
 				{

@@ -215,11 +215,11 @@ namespace AvatarStreetBasketball2
                         {
                             foreach (Effect effect in mesh.Effects)
                             {
-                                BasicEffect effect3 = (BasicEffect)effect;
+                                EnvironmentMapEffect effect3 = (EnvironmentMapEffect)effect;
                                 effect3.World = localWorld * shadow;
                                 effect3.View = View;
                                 effect3.Projection = Projection;
-                                effect3.TextureEnabled = false;
+                                effect3.EnvironmentMapAmount = 0;
                                 effect3.DiffuseColor = Color.Black.ToVector3();
                                 effect3.FogEnabled = false;
                             }
@@ -280,11 +280,11 @@ namespace AvatarStreetBasketball2
             if (Fading <= 0)
                 return;
 
-            // Scale is applied after translation, so it also scales the position. At scale 2,
-            // position (1, 0, 0) places the model at (2, 0, 0).
+            // Scale is applied before translation, so the model stands at Position whatever its
+            // scale.
             if (autoLocalWorld)
-                localWorld = Matrix.CreateFromAxisAngle(Vector3.UnitY, -lookAtAngleModel) *
-                           Matrix.CreateTranslation(position) * Matrix.CreateScale(scale);
+                localWorld = Matrix.CreateScale(scale) * Matrix.CreateFromAxisAngle(Vector3.UnitY, -lookAtAngleModel) *
+                           Matrix.CreateTranslation(position);
 
             GuardarEstadosDeRender();
 

@@ -100,7 +100,7 @@ namespace AvatarStreetBasketball2
 
 
             //Para que cada avatar tenga una propia animación aleatoria
-            int animIndex = random.Next(0, listaAnimacionesParado.Count - 1);
+            int animIndex = random.Next(0, listaAnimacionesParado.Count);
             actualAnimation = listaAnimacionesParado[animIndex];
             // Start the idle pose 0 to 3 seconds in, so friends that picked the same preset do not
             // move in step.
@@ -155,7 +155,7 @@ namespace AvatarStreetBasketball2
 
                     // Ambiente, iluminación ...
                     Vector3 temp = avatarRenderer.AmbientLightColor;
-                    Vector3 temp2 = avatarRenderer.LightColor;
+                    Vector3 temp2 = avatarRenderer.LightDirection;
                     // A strongly negative ambient term darkens the whole figure so the flattened
                     // draw reads as a shadow.
                     avatarRenderer.AmbientLightColor = -10 * Vector3.One;
@@ -172,7 +172,7 @@ namespace AvatarStreetBasketball2
 
                     // Restaura el estado de iluminación y ambiente
                     avatarRenderer.AmbientLightColor = temp;
-                    avatarRenderer.LightColor = temp2;
+                    avatarRenderer.LightDirection = temp2;
                 }
         }
 
@@ -195,7 +195,7 @@ namespace AvatarStreetBasketball2
                     temporizadorCelebrando.ActualTime = 2.0f;
                 }
                 
-                int animationIndex = random.Next(0, listaAnimacionesCelebrando.Count - 1);
+                int animationIndex = random.Next(0, listaAnimacionesCelebrando.Count);
                 actualAnimation = listaAnimacionesCelebrando[animationIndex];
                 // Rewind so the end-of-animation check in Update applies to this play from its
                 // start.
@@ -208,7 +208,7 @@ namespace AvatarStreetBasketball2
         /// </summary>
         public void ActivarParado()
         {
-            int animationIndex = random.Next(0, listaAnimacionesParado.Count - 1);
+            int animationIndex = random.Next(0, listaAnimacionesParado.Count);
             actualAnimation = listaAnimacionesParado[animationIndex];
             estadoAmigo = cEstadoAmigo.parado;
         }

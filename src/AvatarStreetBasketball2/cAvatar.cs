@@ -352,7 +352,7 @@ namespace AvatarStreetBasketball2
                 // in a 16 ms frame, and running at 16 moves four times that.
                 translate = velocidadMovimiento * avatarForward * ((float)gameTime.ElapsedGameTime.TotalMilliseconds * 0.0018f);
 
-                if (avatarForward.X != 0 || avatarForward.Y != 0)
+                if (avatarForward.X != 0 || avatarForward.Z != 0)
                     QuitarIndicadorTiroAnterior();
             }
         }
@@ -586,8 +586,8 @@ namespace AvatarStreetBasketball2
                                 break;
                         }
 
-                        // This flag is set to true here, and the particle block in the tirando
-                        // case only runs when it is false.
+                        // The flag skips the zombie trail on the first throwing frame only; the
+                        // tirando case clears it.
                         noParticulasEsteFrame = true;
                         estado = cEstados.tirando;
                     }
@@ -631,12 +631,12 @@ namespace AvatarStreetBasketball2
 
                     if (noParticulasEsteFrame == false)
                     {
-                        noParticulasEsteFrame = false;
                         if (zombie)
                         {
                             estelaCabezaZombie.AddParticle(entidadBalon.LocalWorld.Translation, Vector3.Zero);
                         }
                     }
+                    noParticulasEsteFrame = false;
                     break;
 
                 case cEstados.finalizarTiro:
@@ -834,11 +834,10 @@ namespace AvatarStreetBasketball2
 
                 float angle = 90;
                 Vector3 previAmbientLightColor = dBase.avatarRenderer.AmbientLightColor;
-                Vector3 previLightColor = dBase.avatarRenderer.LightColor;
+                Vector3 previLightDirection = dBase.avatarRenderer.LightDirection;
 
                 // A strongly negative ambient colour darkens the avatar so this pass draws as a
-                // shadow; only the ambient and light colours are restored afterwards, and the
-                // light direction set here stays in place.
+                // shadow; the ambient colour and the light direction are restored afterwards.
                 dBase.avatarRenderer.AmbientLightColor = -10 * Vector3.One;
                 dBase.avatarRenderer.LightDirection =
                     Vector3.Normalize(Vector3.Right * 7.5f * (float)Math.Cos(angle) + Vector3.Forward * 15 * (float)Math.Sin(angle) + Vector3.Up * cAvatar.CameraMinDistance);
@@ -846,7 +845,7 @@ namespace AvatarStreetBasketball2
                 dBase.avatarRenderer.Draw(manejadorAnimaciones.CurrentBoneTransforms, manejadorAnimaciones.CustomExpression);
 
                 dBase.avatarRenderer.AmbientLightColor = previAmbientLightColor;
-                dBase.avatarRenderer.LightColor = previLightColor;
+                dBase.avatarRenderer.LightDirection = previLightDirection;
             }
 
             entidadBalon.GenerateShadow(view, projection, shadow);

@@ -113,7 +113,6 @@ namespace Microsoft.Xna.Framework.GamerServices
 		public Matrix View { get; set; } = Matrix.Identity;
 		public Matrix Projection { get; set; } = Matrix.Identity;
 		public Vector3 AmbientLightColor { get; set; } = new Vector3(0.4f);
-		public Vector3 LightColor { get; set; } = new Vector3(0.6f);
 
 		/// <summary>
 		/// Points towards the light, as the game's values (mostly up) show.
@@ -133,7 +132,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 			effect.Projection = Projection;
 			effect.AmbientLightColor = AmbientLightColor;
 			effect.DirectionalLight0.Enabled = true;
-			effect.DirectionalLight0.DiffuseColor = LightColor;
+			effect.DirectionalLight0.DiffuseColor = new Vector3(0.6f);
 			effect.DirectionalLight0.Direction = -LightDirection;
 			GraphicsDevice device = effect.GraphicsDevice;
 			device.DepthStencilState = DepthStencilState.Default;

@@ -197,6 +197,10 @@ namespace AvatarStreetBasketball2.Tests
 				VirtualGamePad.SetButton(Buttons.Y, false);
 				p.Segundos(0.6f);
 				Assert.Equal(0, ayuda.Fading);
+				// Off the help screen, the D-pad changes the difficulty alone.
+				p.Menu(Buttons.DPadRight);
+				Assert.Equal("normal", p.Estado("dificultad"));
+				Assert.True(p.Base.EjesInvertidos);
 
 				p.Jugar(4);
 				VirtualGamePad.SetButton(Buttons.Y, true);
@@ -255,8 +259,11 @@ namespace AvatarStreetBasketball2.Tests
 			using (Partida p = new Partida())
 			{
 				p.HastaElMenu();
-				// D-pad right also turns the inverted axes on, which only the save on exit writes.
+				// The inverted axes, turned on at the help screen, are written only by the save on exit.
+				VirtualGamePad.SetButton(Buttons.Y, true);
 				p.Menu(Buttons.DPadRight);
+				VirtualGamePad.SetButton(Buttons.Y, false);
+				p.Segundos(0.6f);
 				Assert.True(p.Base.EjesInvertidos);
 				p.Menu(Buttons.DPadUp);
 				Assert.Equal("exit", p.Estado("tipoPartida"));

@@ -55,6 +55,12 @@ namespace AvatarStreetBasketball2.Tests
 			contacts.Points.Clear();
 			new CollDetectSphereCapsule().CollDetect(info, 0.05f, contacts);
 			Assert.Empty(contacts.Points);
+
+			// A capsule that came up to the sphere in the last step touches it where it is now.
+			capsuleBody.MoveTo(new Vector3(1, -5, 0), Matrix.CreateRotationY(MathHelper.PiOver2));
+			capsuleBody.Position = new Vector3(1, 0.3f, 0);
+			new CollDetectSphereCapsule().CollDetect(info, 0.05f, contacts);
+			Assert.Single(contacts.Points);
 		}
 
 		[Fact]

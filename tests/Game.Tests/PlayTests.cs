@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using JigLibX;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -313,9 +314,11 @@ namespace AvatarStreetBasketball2.Tests
 
 				// A ball that flies into it comes back.
 				cBalon balon = p.BalonActual;
-				balon.Tirar(p.Avatar, Matrix.Identity, obstaculo.Position + Vector3.UnitX, new Vector3(-10, 0, 0), false, false, false);
+				balon.Tirar(p.Avatar, Matrix.Identity, obstaculo.Position + Vector3.UnitX, new Vector3(-10, 10, 2), false, false, false);
 				p.Frames(3);
 				Assert.True(Velocidad(balon).X > 0);
+				Assert.True(Velocidad(balon).Y > 5);
+				Assert.Equal(2, Velocidad(balon).Z, 1);
 
 				obstaculo.texture = null;
 				cTimer tiempo = p.Get<cTimer>("temporizadorPartida");
@@ -419,6 +422,17 @@ namespace AvatarStreetBasketball2.Tests
 					if (escena < 5)
 						p.Menu(Eje.RightTrigger);
 				}
+				// The sky, scaled up in Japan, stands where it is placed.
+				Entity cielo = p.Get<Entity>("skyboxDeDia");
+				cielo.Draw(new GameTime(), Matrix.Identity, Matrix.Identity);
+				Assert.Equal(cielo.Position, cielo.LocalWorld.Translation);
+				// An environment-mapped model casts a black shadow.
+				Model espejo = new ContentManager(p.juego.Services, p.juego.Content.RootDirectory).Load<Model>("Mallas/skybox");
+				foreach (ModelMesh malla in espejo.Meshes)
+					foreach (ModelMeshPart parte in malla.MeshParts)
+						parte.Effect = new EnvironmentMapEffect(p.juego.GraphicsDevice);
+				new Entity(dBase, null, "skybox", cTipoRender.enviroment, Entity.NO_TEXTURA) { Model = espejo }.GenerateShadow(Matrix.Identity, Matrix.Identity, Matrix.Identity);
+				Assert.Equal(Vector3.Zero, ((EnvironmentMapEffect)espejo.Meshes[0].Effects[0]).DiffuseColor);
 
 				// The graveyard: zombie heads for balls, zombies for companions.
 				for (int ii = 0; ii < 3; ii++)

@@ -57,8 +57,8 @@ namespace JigLibX.Collision
             // example, length 2 with an identity orientation ends at Position + (0,0,2).
             Segment capsuleSegmentOld = new Segment(capsule1Old.Position,
                 capsule1Old.Length * capsule1Old.Orientation.Backward);
-            Segment capsuleSegmentNew = new Segment(capsule1Old.Position,
-                capsule1New.Length * capsule1New.Orientation.Backward); // head from old pos
+            Segment capsuleSegmentNew = new Segment(capsule1New.Position,
+                capsule1New.Length * capsule1New.Orientation.Backward);
 
             float radiusSum = capsule1New.Radius + sphere0New.Radius;
 
