@@ -13,7 +13,7 @@ using Eje = VirtualGamePad.Axis;
 namespace AvatarStreetBasketball2.Tests
 {
 	/// <summary>
-	/// The jobs of play: free play, the throwing spot, the five other modes, pause and summary, the scenes
+	/// Play itself: free play, the throwing spot, the five other modes, pause and summary, the scenes
 	/// and saving. Each runs the game from its start with the virtual pad pressing.
 	/// </summary>
 	public class PlayTests

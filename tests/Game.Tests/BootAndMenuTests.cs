@@ -11,10 +11,10 @@ using Xunit;
 namespace AvatarStreetBasketball2.Tests
 {
 	/// <summary>
-	/// The jobs around play: boot, scores at start, menu, trial, help, ranking, the pad unplugged and the
+	/// What surrounds play: boot, scores at start, menu, trial, help, ranking, the pad unplugged and the
 	/// exit row. Each runs the game from its start with the virtual pad pressing.
 	/// </summary>
-	public class JobTests
+	public class BootAndMenuTests
 	{
 		private static float Fading(Partida p, string campo)
 		{
