@@ -31,8 +31,8 @@ namespace AvatarStreetBasketball2
 		/// Best score per mode and difficulty, indexed [(int)cTipoPartida, (int)cDificultad]. Only
 		/// this array is persisted; highScoreLocal starts at zero each run and is never loaded.
 		/// </summary>
-		private int[,] highScoreGlobal = new int[6, 5];
-		private int[,] highScoreLocal = new int[6, 5];
+		private int[,] highScoreGlobal = new int[NUM_MODOSDEJUEGO, NUM_DIFICULTADES];
+		private int[,] highScoreLocal = new int[NUM_MODOSDEJUEGO, NUM_DIFICULTADES];
 		private const int NUM_MODOSDEJUEGO = 6;
 		private const int NUM_DIFICULTADES = 5;
 		/// <summary>
@@ -1239,7 +1239,7 @@ namespace AvatarStreetBasketball2
 			listaDistanciasDeteccionBalon.Add(1.25f);
 
 			/*SKYWORLD DE DIA*/
-			skyboxDeDia = new Entity(dBase, scene, "skybox", cTipoRender.normal, "NO_TEXTURA");
+			skyboxDeDia = new Entity(dBase, scene, "skybox", cTipoRender.normal, Entity.NO_TEXTURA);
 			skyboxDeDia.Scale = Vector3.One;
 			skyboxDeDia.Position = -100f * Vector3.Up;
 			/*Nombres de todos los escenarios*/
@@ -1251,7 +1251,7 @@ namespace AvatarStreetBasketball2
 			listaNombresEscenarios.Add(cNombresEscenarios.japon.ToString());
 			for (int ii = 0; ii < listaNombresEscenarios.Count; ii++)
 			{
-				listaEscenarios.Add(new PhyEntity(dBase, null, "escenario_" + listaNombresEscenarios[ii], cTipoRender.normal, "NO_TEXTURA", "_fisica"));
+				listaEscenarios.Add(new PhyEntity(dBase, null, "escenario_" + listaNombresEscenarios[ii], cTipoRender.normal, Entity.NO_TEXTURA, PhyEntity.DEFAULT_PREFIJO_FISICO));
 			}
 			// These indices match playa (0) and ciudad (3) in cNombresEscenarios.
 			listaEscenarios[0].tipoRender = cTipoRender.normalNoCulled;
@@ -1282,9 +1282,9 @@ namespace AvatarStreetBasketball2
 				listaBalones.Add(new cBalon(dBase, scene, listaParticulasQueSeDibujanSiempre, soundManager, ii, dBase.random));
 			}
 			/*CANASTAS*/
-			for (int ii = 0; ii < 5; ii++)
+			for (int ii = 0; ii < NUM_DIFICULTADES; ii++)
 			{
-				listaCanastas.Add(new PhyEntity(dBase, scene, "canasta_" + ii.ToString(), cTipoRender.skinned, "canasta_" + (ii + 1).ToString(), ""));
+				listaCanastas.Add(new PhyEntity(dBase, scene, "canasta_" + ii.ToString(), cTipoRender.skinned, "canasta_" + (ii + 1).ToString(), PhyEntity.NO_PREFIJO_FISICO));
 				listaCanastas[ii].Position = new Vector3(-55, 0, 0);
 				listaCanastas[ii].AddAnimationToDictionary("moverred");
 				listaCanastas[ii].PasarAAnimacion("moverred");
@@ -1293,7 +1293,7 @@ namespace AvatarStreetBasketball2
 			listaCanastas[0].SetActive(true, new Vector3(-55, 0, 0));
 			for (int ii = 0; ii < 9; ii++)
 			{
-				listaDianas.Add(new PhyEntity(dBase, scene, "diana", cTipoRender.normal, "NO_TEXTURA",""));
+				listaDianas.Add(new PhyEntity(dBase, scene, "diana", cTipoRender.normal, Entity.NO_TEXTURA, PhyEntity.NO_PREFIJO_FISICO));
 				listaTemporizadoresDianasParpadeando.Add(new cTimer());
 			}
 			texturaDianaActivada = Content.Load<Texture2D>("Texturas/dianaActivada");
@@ -1302,17 +1302,17 @@ namespace AvatarStreetBasketball2
 			// Nine targets on a 3×3 grid: heights 13.5 and ±9, z values 0 and ±15, each with a
 			// random depth x in (-61, -55].
 			float distanciaEntreDianas = 9;
-			float altura = 15;
+			float distanciaLateralEntreDianas = 15;
 			float alturaInicial = 13.5f;
 			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial, 0));
 			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial + distanciaEntreDianas, 0));
 			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial - distanciaEntreDianas, 0));
-			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial, altura));
-			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial + distanciaEntreDianas, altura));
-			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial - distanciaEntreDianas, altura));
-			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial, -altura));
-			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial + distanciaEntreDianas, -altura));
-			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial - distanciaEntreDianas, -altura));
+			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial, distanciaLateralEntreDianas));
+			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial + distanciaEntreDianas, distanciaLateralEntreDianas));
+			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial - distanciaEntreDianas, distanciaLateralEntreDianas));
+			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial, -distanciaLateralEntreDianas));
+			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial + distanciaEntreDianas, -distanciaLateralEntreDianas));
+			listaPosicionesDianas.Add(new Vector3(-55 - 6 * (float)dBase.random.NextDouble(), alturaInicial - distanciaEntreDianas, -distanciaLateralEntreDianas));
 
 			/*Determinar posiciones de detección para Freestyle, twomin y survivor*/
 			posicionDeteccionSuperior = listaCanastas[0].Position + new Vector3(12, 13.5f, 0);
@@ -1399,7 +1399,7 @@ namespace AvatarStreetBasketball2
 			/*Fondos escenarios*/
 			for (int ii = 0; ii < listaEscenarios.Count; ii++)
 			{
-				listaFondosEscenario.Add(new cObject2D(dBase, "fondoEscenario_" + listaNombresEscenarios[ii].ToString(), new Vector2(250, -320), new Vector2(310, 310)));
+				listaFondosEscenario.Add(new cObject2D(dBase, "fondoEscenario_" + listaNombresEscenarios[ii], new Vector2(250, -320), new Vector2(310, 310)));
 				listaFondosEscenario[ii].Fading = 0;
 			}
 			for (int ii = 0; ii < 3; ii++)
@@ -1453,7 +1453,7 @@ namespace AvatarStreetBasketball2
 			textoEjesInvertidos.Size = 72;
 			textoEjesInvertidos.Fading = 0;
 			temporizadorAntesDeCambiarEjesInvertido = new cTimer();
-			for (int ii = 0; ii < 6; ii++)
+			for (int ii = 0; ii < NUM_MODOSDEJUEGO; ii++)
 			{
 				listaTexturasAyuda.Add(Content.Load<Texture2D>("Texturas/fondoAyuda" + (ii + 1).ToString()));
 			}
@@ -1465,7 +1465,7 @@ namespace AvatarStreetBasketball2
 			fondoRanking.Fading = 0;
 			fondoPurchase = new cObject2D(dBase, "fondoPurchase", new Vector2(715, -400), new Vector2(130, 130));
 			fondoPurchase.Fading = 0;
-			for (int ii = 0; ii < 5; ii++)
+			for (int ii = 0; ii < NUM_DIFICULTADES; ii++)
 			{
 				listaTexturasDificultad.Add(Content.Load<Texture2D>("Texturas/fondoDificultad_" + (ii + 1).ToString()));
 			}
@@ -1732,7 +1732,7 @@ namespace AvatarStreetBasketball2
 		private void UpdateHUD(GameTime gameTime)
 		{
 			float velocidadFadingRapida = 2 * gameTime.ElapsedGameTime.Milliseconds;
-			float velocidadFadingLenta = 9 * gameTime.ElapsedGameTime.Milliseconds;
+			float velocidadFadingMuyRapida = 9 * gameTime.ElapsedGameTime.Milliseconds;
 			if (GamepadConnected || estadosGlobales != cEstadosGlobales.refrescando)
 			{
 				fondoInsertGamepad.DecrementarFading(2 * gameTime.ElapsedGameTime.Milliseconds);
@@ -1849,7 +1849,7 @@ namespace AvatarStreetBasketball2
 				{
 					case cEstadosJuego.menu:
 						fondoDificultad.IncrementarFading(velocidadFadingRapida);
-						fondoPause.DecrementarFading(velocidadFadingLenta);
+						fondoPause.DecrementarFading(velocidadFadingMuyRapida);
 						fondoResumen.DecrementarFading(velocidadFadingRapida);
 						fondoStats.DecrementarFading(velocidadFadingRapida);
 						marcadorBolasMetidas.DecrementarFading(velocidadFadingRapida);
@@ -1979,7 +1979,7 @@ namespace AvatarStreetBasketball2
 						break;
 					case cEstadosJuego.jugando:
 						fondoDificultad.DecrementarFading(velocidadFadingRapida);
-						fondoPause.DecrementarFading(velocidadFadingLenta);
+						fondoPause.DecrementarFading(velocidadFadingMuyRapida);
 						fondoResumen.DecrementarFading(velocidadFadingRapida);
 						fondoStats.IncrementarFading(velocidadFadingRapida);
 						marcadorBolasMetidas.IncrementarFading(velocidadFadingRapida);
@@ -2006,7 +2006,7 @@ namespace AvatarStreetBasketball2
 						break;
 					case cEstadosJuego.pausado:
 						fondoDificultad.DecrementarFading(velocidadFadingRapida);
-						fondoPause.IncrementarFading(velocidadFadingLenta);
+						fondoPause.IncrementarFading(velocidadFadingMuyRapida);
 						fondoResumen.DecrementarFading(velocidadFadingRapida);
 						fondoStats.DecrementarFading(velocidadFadingRapida);
 						marcadorBolasMetidas.DecrementarFading(velocidadFadingRapida);
@@ -2050,7 +2050,7 @@ namespace AvatarStreetBasketball2
 						break;
 					case cEstadosJuego.resumen:
 						fondoDificultad.DecrementarFading(velocidadFadingRapida);
-						fondoPause.DecrementarFading(velocidadFadingLenta);
+						fondoPause.DecrementarFading(velocidadFadingMuyRapida);
 						fondoResumen.IncrementarFading(velocidadFadingRapida);
 						fondoStats.DecrementarFading(velocidadFadingRapida);
 						marcadorBolasMetidas.DecrementarFading(velocidadFadingRapida);
@@ -2199,7 +2199,7 @@ namespace AvatarStreetBasketball2
 				manejadorDeTextoHighscores.Texto += GetTipoPartidaActualEnString((cTipoPartida)indicePaginaEstadisticasEnBaseAModoDeJuego) + "\n\n";
 				for (int ii = 0; ii < NUM_DIFICULTADES; ii++)
 				{
-					manejadorDeTextoHighscores.Texto += "     " + GetDificultadActualEnString((cDificultad)ii).ToString() + " = ";
+					manejadorDeTextoHighscores.Texto += "     " + GetDificultadActualEnString((cDificultad)ii) + " = ";
 					manejadorDeTextoHighscores.Texto += " LOCAL: " + highScoreLocal[indicePaginaEstadisticasEnBaseAModoDeJuego, ii].ToString();
 					manejadorDeTextoHighscores.Texto += "   |   GLOBAL: " + highScoreGlobal[indicePaginaEstadisticasEnBaseAModoDeJuego, ii].ToString() + "\n\n";
 				}
@@ -2519,18 +2519,17 @@ namespace AvatarStreetBasketball2
 		/// </summary>
 		private void UpdatePhys(GameTime gameTime)
 		{
-			float uno = 1f;
 			float fps = 60f;
 			// Ticks are 100 ns, so dividing by TicksPerSecond gives seconds. The step is capped at
 			// 1/60 s so a slow frame does not make the physics unstable.
 			float pasoDeTiempo = gameTime.ElapsedGameTime.Ticks / (float)TimeSpan.TicksPerSecond;
-			if (pasoDeTiempo < uno / fps)
+			if (pasoDeTiempo < 1f / fps)
 			{
 				physicSystem.Integrate(pasoDeTiempo);
 			}
 			else
 			{
-				physicSystem.Integrate(uno / fps);
+				physicSystem.Integrate(1f / fps);
 			}
 		}
 
@@ -2572,19 +2571,19 @@ namespace AvatarStreetBasketball2
 			{
 				gamepadState = GamePad.GetState(dBase.IndiceJugadorActivo);
 			}
-			bool allienar = false;
+			bool forzarGamepadNeutro = false;
 			// Input is blocked once the shot budget is used up, and for a short time after leaving
 			// pause.
 			if (estadosJuego == cEstadosJuego.jugando && numTirosMaximoEnPartida == 0)
 			{
-				allienar = true;
+				forzarGamepadNeutro = true;
 			}
 			if (estadosJuego != cEstadosJuego.pausado && !temporizadorGamepadNeutroForzado.GetZero())
 			{
-				allienar = true;
+				forzarGamepadNeutro = true;
 			}
 			temporizadorGamepadNeutroForzado.Update(gameTime);
-			if (allienar)
+			if (forzarGamepadNeutro)
 			{
 				gamepadState = gamepadNeutralState;
 			}
@@ -2734,8 +2733,8 @@ namespace AvatarStreetBasketball2
 			}
 
 			// The menu avatar is told when a full-screen panel is fully shown.
-			bool alLoqueSea = fondoMenu.Fading >= 1 || fondoRanking.Fading >= 1 || fondoAyuda.Fading >= 1 || fondoResumen.Fading >= 1;
-			avatarMenu.Update(gameTime, alLoqueSea);
+			bool mostrarAvatarMenu = fondoMenu.Fading >= 1 || fondoRanking.Fading >= 1 || fondoAyuda.Fading >= 1 || fondoResumen.Fading >= 1;
+			avatarMenu.Update(gameTime, mostrarAvatarMenu);
 
 			gamepadLastState = gamepadState;
 			base.Update(gameTime);
