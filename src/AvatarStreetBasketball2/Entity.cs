@@ -196,15 +196,15 @@ namespace AvatarStreetBasketball2
                         {
                             foreach (Effect effect in mesh.Effects)
                             {
-                                BasicEffect effect2 = (BasicEffect)effect;
+                                BasicEffect basicEffect = (BasicEffect)effect;
                                 // The shadow matrix is applied after the object's own world
                                 // transform, so it works in world space.
-                                effect2.World = localWorld * shadow;
-                                effect2.View = View;
-                                effect2.Projection = Projection;
-                                effect2.TextureEnabled = false;
-                                effect2.DiffuseColor = Color.Black.ToVector3();
-                                effect2.FogEnabled = false;
+                                basicEffect.World = localWorld * shadow;
+                                basicEffect.View = View;
+                                basicEffect.Projection = Projection;
+                                basicEffect.TextureEnabled = false;
+                                basicEffect.DiffuseColor = Color.Black.ToVector3();
+                                basicEffect.FogEnabled = false;
                             }
                             mesh.Draw();
                         } break;
@@ -215,13 +215,13 @@ namespace AvatarStreetBasketball2
                         {
                             foreach (Effect effect in mesh.Effects)
                             {
-                                EnvironmentMapEffect effect3 = (EnvironmentMapEffect)effect;
-                                effect3.World = localWorld * shadow;
-                                effect3.View = View;
-                                effect3.Projection = Projection;
-                                effect3.EnvironmentMapAmount = 0;
-                                effect3.DiffuseColor = Color.Black.ToVector3();
-                                effect3.FogEnabled = false;
+                                EnvironmentMapEffect environmentMapEffect = (EnvironmentMapEffect)effect;
+                                environmentMapEffect.World = localWorld * shadow;
+                                environmentMapEffect.View = View;
+                                environmentMapEffect.Projection = Projection;
+                                environmentMapEffect.EnvironmentMapAmount = 0;
+                                environmentMapEffect.DiffuseColor = Color.Black.ToVector3();
+                                environmentMapEffect.FogEnabled = false;
                             }
                             mesh.Draw();
                         } break;
@@ -232,16 +232,16 @@ namespace AvatarStreetBasketball2
                         {
                             foreach (Effect effect in mesh.Effects)
                             {
-                                SkinnedEffect effect4 = (SkinnedEffect)effect;
+                                SkinnedEffect skinnedEffect = (SkinnedEffect)effect;
                                 // With no clips registered, the effect keeps whatever bone
                                 // transforms it already has.
                                 if (clipDictionary.Count > 0)
-                                    effect4.SetBoneTransforms(animationPlayer.SkinTransforms);
-                                effect4.World = localWorld * shadow;
-                                effect4.View = View;
-                                effect4.Projection = Projection;
-                                effect4.DiffuseColor = Color.Black.ToVector3();
-                                effect4.FogEnabled = false;
+                                    skinnedEffect.SetBoneTransforms(animationPlayer.SkinTransforms);
+                                skinnedEffect.World = localWorld * shadow;
+                                skinnedEffect.View = View;
+                                skinnedEffect.Projection = Projection;
+                                skinnedEffect.DiffuseColor = Color.Black.ToVector3();
+                                skinnedEffect.FogEnabled = false;
                             }
 
                             mesh.Draw();
@@ -328,36 +328,36 @@ namespace AvatarStreetBasketball2
             {
                 foreach (Effect effect in mesh.Effects)
                 {
-                    EnvironmentMapEffect effect2 = (EnvironmentMapEffect)effect;
-                    effect2.DiffuseColor = Vector3.One;
+                    EnvironmentMapEffect environmentMapEffect = (EnvironmentMapEffect)effect;
+                    environmentMapEffect.DiffuseColor = Vector3.One;
 
                     if (texture != null)
-                        effect2.Texture = texture;
+                        environmentMapEffect.Texture = texture;
 
-                    effect2.EnableDefaultLighting();
+                    environmentMapEffect.EnableDefaultLighting();
 
-                    effect2.EnvironmentMapAmount = 1.0f;
-                    effect2.FresnelFactor = 1.0f;
+                    environmentMapEffect.EnvironmentMapAmount = 1.0f;
+                    environmentMapEffect.FresnelFactor = 1.0f;
                     
 
 
-                    effect2.EnvironmentMapSpecular = Vector3.Zero;
+                    environmentMapEffect.EnvironmentMapSpecular = Vector3.Zero;
 
 
                     // EnvironmentMap takes a TextureCube, so dBase.TexturaEnviroment must be one.
-                    effect2.EnvironmentMap = dBase.TexturaEnviroment;
+                    environmentMapEffect.EnvironmentMap = dBase.TexturaEnviroment;
 
-                    effect2.World = localWorld;
-                    effect2.View = view;
-                    effect2.Projection = projection;
-                    effect2.FogEnabled = false;
-                    effect2.FogColor = dBase.FogColor;
-                    effect2.FogStart = dBase.FogStart;
-                    effect2.FogEnd = dBase.FogEnd;
+                    environmentMapEffect.World = localWorld;
+                    environmentMapEffect.View = view;
+                    environmentMapEffect.Projection = projection;
+                    environmentMapEffect.FogEnabled = false;
+                    environmentMapEffect.FogColor = dBase.FogColor;
+                    environmentMapEffect.FogStart = dBase.FogStart;
+                    environmentMapEffect.FogEnd = dBase.FogEnd;
 
-                    effect2.DirectionalLight0.Enabled = true;
-                    effect2.DirectionalLight1.Enabled = true;
-                    effect2.DirectionalLight2.Enabled = true;
+                    environmentMapEffect.DirectionalLight0.Enabled = true;
+                    environmentMapEffect.DirectionalLight1.Enabled = true;
+                    environmentMapEffect.DirectionalLight2.Enabled = true;
                 }
                 mesh.Draw();
             }
@@ -370,44 +370,44 @@ namespace AvatarStreetBasketball2
                 foreach (Effect effect in mesh.Effects)
                 {
 
-                    BasicEffect effect2 = (BasicEffect)effect;
+                    BasicEffect basicEffect = (BasicEffect)effect;
                     // BasicEffect shows specular only with lighting on, so this has no effect
                     // unless LightEnabled.
-                    effect2.SpecularColor = SpecularColor;
-                    effect2.DiffuseColor = Vector3.One;
+                    basicEffect.SpecularColor = SpecularColor;
+                    basicEffect.DiffuseColor = Vector3.One;
                     // Turned back on every draw because GenerateShadow turns texturing off on the
                     // same effects.
-                    effect2.TextureEnabled = true;
+                    basicEffect.TextureEnabled = true;
 
                     if (texture != null)
-                        effect2.Texture = texture;
+                        basicEffect.Texture = texture;
 
-                    effect2.World = localWorld;
-                    effect2.View = view;
-                    effect2.Projection = projection;
-                    effect2.FogEnabled = dBase.FogEnabled;
-                    effect2.FogColor = dBase.FogColor;
-                    effect2.FogStart = dBase.FogStart;
-                    effect2.FogEnd = dBase.FogEnd;
+                    basicEffect.World = localWorld;
+                    basicEffect.View = view;
+                    basicEffect.Projection = projection;
+                    basicEffect.FogEnabled = dBase.FogEnabled;
+                    basicEffect.FogColor = dBase.FogColor;
+                    basicEffect.FogStart = dBase.FogStart;
+                    basicEffect.FogEnd = dBase.FogEnd;
 
                     // Light state stays on the effect between draws, so it is set in both branches
                     // every time.
                     if (LightEnabled)
                     {
-                        effect2.LightingEnabled = true;
+                        basicEffect.LightingEnabled = true;
                         // Only light 0 gets a new direction. Lights 1 and 2 keep whatever
                         // direction the effect already held.
-                        effect2.DirectionalLight0.Direction = Vector3.Down;
-                        effect2.DirectionalLight0.Enabled = true;
-                        effect2.DirectionalLight1.Enabled = true;
-                        effect2.DirectionalLight2.Enabled = true;
+                        basicEffect.DirectionalLight0.Direction = Vector3.Down;
+                        basicEffect.DirectionalLight0.Enabled = true;
+                        basicEffect.DirectionalLight1.Enabled = true;
+                        basicEffect.DirectionalLight2.Enabled = true;
                     }
                     else
                     {
-                        effect2.LightingEnabled = false;
-                        effect2.DirectionalLight0.Enabled = false;
-                        effect2.DirectionalLight1.Enabled = false;
-                        effect2.DirectionalLight2.Enabled = false;
+                        basicEffect.LightingEnabled = false;
+                        basicEffect.DirectionalLight0.Enabled = false;
+                        basicEffect.DirectionalLight1.Enabled = false;
+                        basicEffect.DirectionalLight2.Enabled = false;
                     }
 
                 }
@@ -426,38 +426,38 @@ namespace AvatarStreetBasketball2
                 foreach (Effect effect in mesh.Effects)
                 {
 
-                    BasicEffect effect2 = (BasicEffect)effect;
-                    effect2.SpecularColor = SpecularColor;
-                    effect2.DiffuseColor = Vector3.One;
-                    effect2.TextureEnabled = true;
+                    BasicEffect basicEffect = (BasicEffect)effect;
+                    basicEffect.SpecularColor = SpecularColor;
+                    basicEffect.DiffuseColor = Vector3.One;
+                    basicEffect.TextureEnabled = true;
 
                     if (texture != null)
-                        effect2.Texture = texture;
+                        basicEffect.Texture = texture;
 
-                    effect2.World = localWorld;
-                    effect2.View = view;
-                    effect2.Projection = projection;
-                    effect2.FogEnabled = dBase.FogEnabled;
-                    effect2.FogColor = dBase.FogColor;
-                    effect2.FogStart = dBase.FogStart;
-                    effect2.FogEnd = dBase.FogEnd;
+                    basicEffect.World = localWorld;
+                    basicEffect.View = view;
+                    basicEffect.Projection = projection;
+                    basicEffect.FogEnabled = dBase.FogEnabled;
+                    basicEffect.FogColor = dBase.FogColor;
+                    basicEffect.FogStart = dBase.FogStart;
+                    basicEffect.FogEnd = dBase.FogEnd;
 
                     if (LightEnabled)
                     {
-                        effect2.LightingEnabled = true;
-                        effect2.DirectionalLight0.Direction = new Vector3(0.5f, 0.5f, 0.5f);
-                        effect2.DirectionalLight0.Enabled = true;
-                        effect2.DirectionalLight1.Direction = new Vector3(-0.5f, 0.5f, -0.5f);
-                        effect2.DirectionalLight1.Enabled = true;
-                        effect2.DirectionalLight2.Direction = new Vector3(-0.5f, 0.5f, 0.5f);
-                        effect2.DirectionalLight2.Enabled = true;
+                        basicEffect.LightingEnabled = true;
+                        basicEffect.DirectionalLight0.Direction = new Vector3(0.5f, 0.5f, 0.5f);
+                        basicEffect.DirectionalLight0.Enabled = true;
+                        basicEffect.DirectionalLight1.Direction = new Vector3(-0.5f, 0.5f, -0.5f);
+                        basicEffect.DirectionalLight1.Enabled = true;
+                        basicEffect.DirectionalLight2.Direction = new Vector3(-0.5f, 0.5f, 0.5f);
+                        basicEffect.DirectionalLight2.Enabled = true;
                     }
                     else
                     {
-                        effect2.LightingEnabled = false;
-                        effect2.DirectionalLight0.Enabled = false;
-                        effect2.DirectionalLight1.Enabled = false;
-                        effect2.DirectionalLight2.Enabled = false;
+                        basicEffect.LightingEnabled = false;
+                        basicEffect.DirectionalLight0.Enabled = false;
+                        basicEffect.DirectionalLight1.Enabled = false;
+                        basicEffect.DirectionalLight2.Enabled = false;
                     }
 
                 }
@@ -473,19 +473,19 @@ namespace AvatarStreetBasketball2
             {
                 foreach (Effect effect in mesh.Effects)
                 {
-                    AlphaTestEffect effect2 = (AlphaTestEffect)effect;
-                    effect2.DiffuseColor = Vector3.One;
+                    AlphaTestEffect alphaTestEffect = (AlphaTestEffect)effect;
+                    alphaTestEffect.DiffuseColor = Vector3.One;
 
                     if (texture != null)
-                        effect2.Texture = texture;
+                        alphaTestEffect.Texture = texture;
 
-                    effect2.World = localWorld;
-                    effect2.View = view;
-                    effect2.Projection = projection;
-                    effect2.FogEnabled = dBase.FogEnabled;
-                    effect2.FogColor = dBase.FogColor;
-                    effect2.FogStart = dBase.FogStart;
-                    effect2.FogEnd = dBase.FogEnd;
+                    alphaTestEffect.World = localWorld;
+                    alphaTestEffect.View = view;
+                    alphaTestEffect.Projection = projection;
+                    alphaTestEffect.FogEnabled = dBase.FogEnabled;
+                    alphaTestEffect.FogColor = dBase.FogColor;
+                    alphaTestEffect.FogStart = dBase.FogStart;
+                    alphaTestEffect.FogEnd = dBase.FogEnd;
                 }
                 mesh.Draw();
             }
@@ -499,19 +499,19 @@ namespace AvatarStreetBasketball2
             {
                 foreach (Effect effect in mesh.Effects)
                 {
-                    AlphaTestEffect effect2 = (AlphaTestEffect)effect;
-                    effect2.DiffuseColor = Vector3.One;
+                    AlphaTestEffect alphaTestEffect = (AlphaTestEffect)effect;
+                    alphaTestEffect.DiffuseColor = Vector3.One;
 
                     if (texture != null)
-                        effect2.Texture = texture;
+                        alphaTestEffect.Texture = texture;
 
-                    effect2.World = localWorld;
-                    effect2.View = view;
-                    effect2.Projection = projection;
-                    effect2.FogEnabled = dBase.FogEnabled;
-                    effect2.FogColor = dBase.FogColor;
-                    effect2.FogStart = dBase.FogStart;
-                    effect2.FogEnd = dBase.FogEnd;
+                    alphaTestEffect.World = localWorld;
+                    alphaTestEffect.View = view;
+                    alphaTestEffect.Projection = projection;
+                    alphaTestEffect.FogEnabled = dBase.FogEnabled;
+                    alphaTestEffect.FogColor = dBase.FogColor;
+                    alphaTestEffect.FogStart = dBase.FogStart;
+                    alphaTestEffect.FogEnd = dBase.FogEnd;
                 }
                 mesh.Draw();
             }

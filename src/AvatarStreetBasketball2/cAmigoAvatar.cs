@@ -154,8 +154,8 @@ namespace AvatarStreetBasketball2
                     float rotacionSombra = 90f;
 
                     // Ambiente, iluminación ...
-                    Vector3 temp = avatarRenderer.AmbientLightColor;
-                    Vector3 temp2 = avatarRenderer.LightDirection;
+                    Vector3 oldAmbientLightColor = avatarRenderer.AmbientLightColor;
+                    Vector3 oldLightDirection = avatarRenderer.LightDirection;
                     // A strongly negative ambient term darkens the whole figure so the flattened
                     // draw reads as a shadow.
                     avatarRenderer.AmbientLightColor = -10 * Vector3.One;
@@ -171,8 +171,8 @@ namespace AvatarStreetBasketball2
                     avatarRenderer.Draw(actualAnimation.BoneTransforms, actualAnimation.Expression);
 
                     // Restaura el estado de iluminación y ambiente
-                    avatarRenderer.AmbientLightColor = temp;
-                    avatarRenderer.LightDirection = temp2;
+                    avatarRenderer.AmbientLightColor = oldAmbientLightColor;
+                    avatarRenderer.LightDirection = oldLightDirection;
                 }
         }
 
@@ -214,12 +214,12 @@ namespace AvatarStreetBasketball2
         }
 
         /// <summary>
-        /// Drives the state machine, turns the friend toward the player and places the zombie. ez
-        /// switches the zombie stage on or off for this frame.
+        /// Drives the state machine, turns the friend toward the player and places the zombie.
+        /// escenarioZombieActivado switches the zombie stage on or off for this frame.
         /// </summary>
-        public void Update(GameTime gameTime, cAvatar avatar, Vector3 posicionBalon, bool ez)
+        public void Update(GameTime gameTime, cAvatar avatar, Vector3 posicionBalon, bool escenarioZombieActivado)
         {
-            escenarioZombie = ez;
+            escenarioZombie = escenarioZombieActivado;
 
             switch (estadoAmigo)
             {

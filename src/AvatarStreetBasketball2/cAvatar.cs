@@ -144,8 +144,8 @@ namespace AvatarStreetBasketball2
 
             // One slot per avatar bone, presized because BonesToWorldSpace writes by index and
             // reads parent entries already filled in the same pass.
-            bonesWorldSpace = new List<Matrix>(71);
-            for (int i = 0; i < 71; i++)
+            bonesWorldSpace = new List<Matrix>(AvatarRenderer.BoneCount);
+            for (int i = 0; i < AvatarRenderer.BoneCount; i++)
                 bonesWorldSpace.Add(Matrix.Identity);
             
             avatarCaminando = new cSound(dBase, "avatarCaminando", true);

@@ -146,8 +146,6 @@ using EasyStorage;
 
                 bool signed = false;
                 int index = -1;
-                signed = false;
-                index = -1;
                 for (int i = 0; i < Gamer.SignedInGamers.Count; ++i)
                     if (Gamer.SignedInGamers[i].PlayerIndex == IndiceJugadorActivo)
                     {
@@ -194,8 +192,8 @@ using EasyStorage;
             throw new Exception(texto);
         }
 
-        /// convert coordinades from original PrefferedBackBufferWidth and PrefferedBackBufferHoize
-        /// to actual PrefferedBackBufferWidth and PrefferedBackBufferHeight
+        /// convert coordinades from original PreferredBackBufferWidth and PreferredBackBufferHeight
+        /// to actual PreferredBackBufferWidth and PreferredBackBufferHeight
         public Vector2 ConvertToSC(Vector2 pos)
         {
             Vector2 res = pos;

@@ -36,14 +36,14 @@ namespace JigLibX.Math
          Vector3 axis = rate.AngularVelocity;
          // Angular velocity is an axis scaled by its speed in radians per second. (0, 2, 0) with
          // dt 0.5 turns 1 radian about Y.
-         float Length = axis.Length();
+         float angle = axis.Length();
          // A zero angular velocity skips the rotation, which also avoids dividing by zero length.
-         if (Length > 0)
+         if (angle > 0)
          {
-            Vector3.Divide(ref axis, Length, out axis);
-            Length *= dt;
+            Vector3.Divide(ref axis, angle, out axis);
+            angle *= dt;
             Matrix rot;
-            Matrix.CreateFromAxisAngle(ref axis, Length, out rot);
+            Matrix.CreateFromAxisAngle(ref axis, angle, out rot);
             Matrix.Multiply(ref Orientation, ref rot, out Orientation);
          }
       }
@@ -60,13 +60,13 @@ namespace JigLibX.Math
          Vector3.Multiply(ref rate.Velocity, dt, out v);
          Vector3.Add(ref Position, ref v, out Position);
          Vector3 axis = rate.AngularVelocity;
-         float Length = axis.Length();
-         if (Length > 0)
+         float angle = axis.Length();
+         if (angle > 0)
          {
-            Vector3.Divide(ref axis, Length, out axis);
-            Length *= dt;
+            Vector3.Divide(ref axis, angle, out axis);
+            angle *= dt;
             Matrix rot;
-            Matrix.CreateFromAxisAngle(ref axis, Length, out rot);
+            Matrix.CreateFromAxisAngle(ref axis, angle, out rot);
             Matrix.Multiply(ref Orientation, ref rot, out Orientation);
          }
       }
