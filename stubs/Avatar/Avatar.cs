@@ -213,7 +213,3 @@ namespace Microsoft.Xna.Framework.GamerServices
 		}
 	}
 }
-
-namespace Microsoft.Xna.Framework.Avatar
-{
-}
